@@ -63,7 +63,7 @@ public class Prototype
         movement.m_RightKey = right;
         movement.m_JumpKey = jump;
         movement.m_JumpForce = 300f;
-        movement.m_MaxSpeed = 0.2f;
+        movement.m_MaxSpeed = 10f;
         movement.m_TimeToMaxSpeed = 0.2f;
         movement.m_TimeToZero = 0.1f;
         movement.m_FallMultiplier = 2.5f;
@@ -85,7 +85,7 @@ public class Prototype
         return player;
     }
 
-    static GameObject NewWord(string name, int value, Vector3 position)
+    public static GameObject NewWord(string name, int value, Vector3 position)
     {
         GameObject word = new GameObject(name);
         word.tag = "Word";

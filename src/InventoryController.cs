@@ -90,6 +90,7 @@ public class InventoryController : MonoBehaviour
                 m_ThrowVelocity = UnityEngine.Quaternion.Euler(0f, 0f, 120f) * (Vector3.right * m_ThrowForce);
             }
             m_CurrentWord.GetComponent<Rigidbody>().AddForce(m_ThrowVelocity);
+            m_CurrentWord.GetComponent<Word>().SetPlayerHolder(null);
             m_CurrentWord = null;
             m_InventoryState = InventoryState.Empty;
         }

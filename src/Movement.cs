@@ -59,7 +59,10 @@ public class Movement : MonoBehaviour
 			{
 				m_Grounded = true;
 				if (!wasGrounded)
+				{
 					OnLandEvent.Invoke();
+					wasGrounded = true;
+				}
 			}
 		}
 		// Input is read after the ground check, so Move sees this frame's grounded state.

@@ -189,7 +189,7 @@ public class Movementv2 : MonoBehaviour
 		}
 		
 		// Move character
-		transform.Translate(Quaternion.Euler(0f, 90f, 0f) * m_Velocity);
+		transform.Translate(Quaternion.Euler(0f, 90f, 0f) * m_Velocity * Time.deltaTime);
 	}
 
 
@@ -253,8 +253,9 @@ public class Movementv2 : MonoBehaviour
 
 	private void OnCollisionExit(Collision collision)
 	{
-		// Leaving any collider clears isGrounded; OnCollisionStay sets it again while a floor
-		// contact remains.
+		// Leaving any collider clears isGrounded and the ground state; OnCollisionStay sets them
+		// again while a floor contact remains.
 		isGrounded = false;
+		m_MoveState = MoveState.Falling;
 	}
 }

@@ -101,6 +101,7 @@ public class UI : MonoBehaviour
             // Score changes that arrive outside InPlat are discarded.
             totalScore += score;
         }
+        scoreText.text = "Score: " + totalScore;
     }
 
     public void StartGame(){

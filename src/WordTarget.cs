@@ -49,6 +49,9 @@ public class WordTarget : MonoBehaviour
 
                 // Set Current Word
                 currentWord = other.gameObject;
+                // A displaced word that locks here has left, so there is no exit to absorb
+                if (other.gameObject == justPrevWord)
+                    justPrevWord = null;
                 Rigidbody rb = currentWord.GetComponent<Rigidbody>();
 
                 // Freeze the word inactive
@@ -119,9 +122,10 @@ public class WordTarget : MonoBehaviour
             }
             else if (currentWord != other.gameObject && justPrevWord != null)
             {
-                // The next exit of a different word only clears the flag; it neither locks nor
-                // scores.
-                justPrevWord = null;
+                // Until the displaced word leaves, other words' exits neither lock nor score; its
+                // own exit clears the flag.
+                if (other.gameObject == justPrevWord)
+                    justPrevWord = null;
             }
             // The current word leaves: decrement the score
             else

@@ -18,7 +18,7 @@ public class PlayerTests : SceneTest
         Assert.Equal(direction > 0f, movement.animator.GetBool("isFacingRight"));
         float x = scene.player1.transform.position.x;
         Engine.Frame(key);
-        Assert.Equal(x + direction * movement.m_MaxSpeed, scene.player1.transform.position.x, 4);
+        Assert.Equal(x + direction * movement.m_MaxSpeed * Time.deltaTime, scene.player1.transform.position.x, 4);
 
         for (int i = 0; i < 10; i++)
         {
@@ -47,7 +47,8 @@ public class PlayerTests : SceneTest
         Assert.Equal(low, body.velocity.y, 4);
 
         // A contact from below gives the ground back.
-        scene.player1.SendMessage("OnCollisionEnter", new Collision(new GameObject("Floor"), Vector3.up));
+        Collision floor = new Collision(new GameObject("Floor"), Vector3.up);
+        scene.player1.SendMessage("OnCollisionEnter", floor);
         body.velocity = Vector3.zero;
         Engine.Frame();
         Assert.True(movement.animator.GetBool("isGrounded"));
@@ -57,6 +58,13 @@ public class PlayerTests : SceneTest
         body.velocity = new Vector3(0f, -1f, 0f);
         Engine.Frame();
         Assert.Equal(-1f + Physics.gravity.y * (movement.m_FallMultiplier - 1) * Time.deltaTime, body.velocity.y, 4);
+
+        // Walking off a ledge leaves the ground too.
+        scene.player1.SendMessage("OnCollisionEnter", floor);
+        scene.player1.SendMessage("OnCollisionExit", floor);
+        body.velocity = Vector3.zero;
+        Engine.Frame(KeyCode.W);
+        Assert.Equal(0f, body.velocity.y);
     }
 
     [Fact]
@@ -158,6 +166,11 @@ public class PlayerTests : SceneTest
         Assert.Equal(x * Time.fixedDeltaTime, velocity.x, 3);
         Assert.Equal(433.013f * Time.fixedDeltaTime, velocity.y, 3);
         Assert.False(inventory.HasCurrentWord());
+
+        // A word picked up after the throw stays in hand when the thrown one locks.
+        Touch(scene.player1, scene.badWord);
+        Exit(scene, scene.goodWord);
+        Assert.Same(scene.badWord, inventory.m_CurrentWord);
     }
 
     [Theory]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class RoundTests : SceneTest
@@ -56,10 +57,13 @@ public class RoundTests : SceneTest
     public void AWordLeavingTheTargetLocksThereAndScores()
     {
         Prototype scene = new Prototype(5f);
+        // The UI's own score text shows the same score.
+        scene.ui.scoreText = new GameObject("UI score").AddComponent<Text>();
         Engine.Frame();
         Touch(scene.player1, scene.goodWord);
         Exit(scene, scene.goodWord);
         Assert.Equal("Score: 3", scene.gameManager.scoreText.text);
+        Assert.Equal("Score: 3", scene.ui.scoreText.text);
         Assert.Equal(scene.target.transform.position, scene.goodWord.transform.position);
         Assert.Equal(RigidbodyConstraints.FreezeAll, scene.goodWord.GetComponent<Rigidbody>().constraints);
         Assert.False(scene.player1.GetComponent<InventoryController>().HasCurrentWord());
@@ -77,7 +81,9 @@ public class RoundTests : SceneTest
         Assert.Equal(scene.target.transform.position, scene.badWord.transform.position);
         Assert.Equal(RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ, scene.goodWord.GetComponent<Rigidbody>().constraints);
 
-        // The displaced word's next exit is absorbed; the one after replaces again.
+        // The displaced word's exit is absorbed, even after a third word's exit; the one after
+        // replaces again.
+        Exit(scene, Prototype.NewWord("Hope", 1, Vector3.zero));
         Exit(scene, scene.goodWord);
         Assert.Equal("Score: -2", scene.gameManager.scoreText.text);
         Exit(scene, scene.goodWord);
@@ -88,6 +94,10 @@ public class RoundTests : SceneTest
         Assert.Equal(RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ, scene.goodWord.GetComponent<Rigidbody>().constraints);
         Exit(scene, scene.badWord);
         Assert.Equal("Score: -2", scene.gameManager.scoreText.text);
+
+        // The displaced word locked again: another word replaces it.
+        Exit(scene, scene.goodWord);
+        Assert.Equal("Score: 3", scene.gameManager.scoreText.text);
     }
 
     [Fact]
