@@ -148,7 +148,7 @@ public class GameManager : MonoBehaviour {
         yield break;
     }
 
-    public bool InPlat() {
+    public bool InPlay() {
         return inPlay;
     }
 }

@@ -53,8 +53,8 @@ public class UI : MonoBehaviour
     }
     void Update()
     {   
-        // The timer runs only while gm.InPlat() is true.
-        if (gm.InPlat()){
+        // The timer runs only while gm.InPlay() is true.
+        if (gm.InPlay()){
 
             // Update Timer
             timeLeft -= Time.deltaTime;
@@ -71,7 +71,7 @@ public class UI : MonoBehaviour
 
 
         // GameOver
-        if (!gm.InPlat())
+        if (!gm.InPlay())
         {
             // The result is shown only after play stops and time is used up. The sign decides:
             // negative means devil, positive angel, zero a draw.
@@ -96,9 +96,9 @@ public class UI : MonoBehaviour
 
     void UpdateScore(int score)
     {
-        //Only update score when player is in transsislution
-        if (gm.InPlat()){
-            // Score changes that arrive outside InPlat are discarded.
+        //Only update score while the round is in play
+        if (gm.InPlay()){
+            // Score changes that arrive outside InPlay are discarded.
             totalScore += score;
         }
         scoreText.text = "Score: " + totalScore;
