@@ -124,14 +124,14 @@ public class GameManager : MonoBehaviour {
         scoreText.text = "Score: " + currentScore.ToString();
     }
 
-    private IEnumerator FadeIn(AudioSource audSrc, float _fadetime) {
+    private IEnumerator FadeIn(AudioSource audSrc, float _fadeTime) {
         float timer = 0f;
         float startVol = audSrc.volume;
-        while (timer < _fadetime) {
+        while (timer < _fadeTime) {
             timer += Time.deltaTime;
             // Lerp clamps t to 1, so the last step lands exactly on full volume. Example: a 2 s
             // fade from 0.4 reaches 0.7 after 1 s.
-            audSrc.volume = Mathf.Lerp(startVol, 1, timer / _fadetime);
+            audSrc.volume = Mathf.Lerp(startVol, 1, timer / _fadeTime);
             yield return null;
         }
         yield break;

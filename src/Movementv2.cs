@@ -26,7 +26,7 @@ public class Movementv2 : MonoBehaviour
 	/// one frame.
 	/// </summary>
 	private float m_AccelerationRate;
-	private float m_DeccelerationRate;
+	private float m_DecelerationRate;
 
 	private InventoryController inventoryController;
 
@@ -70,7 +70,7 @@ public class Movementv2 : MonoBehaviour
 		// calculate acceleration rate from time to reach max speed
 		m_AccelerationRate = m_MaxSpeed / m_TimeToMaxSpeed;
 		// calculate deceleration rate from time to reach zero speed
-		m_DeccelerationRate = m_MaxSpeed / m_TimeToZero;
+		m_DecelerationRate = m_MaxSpeed / m_TimeToZero;
 
 		// velocity is zero initially
 		m_Velocity = Vector3.zero;
@@ -178,12 +178,12 @@ public class Movementv2 : MonoBehaviour
 			// direction.
 			if (m_Velocity.x > 0.0f)
 			{
-				m_Velocity += Vector3.left * m_DeccelerationRate * Time.deltaTime;
+				m_Velocity += Vector3.left * m_DecelerationRate * Time.deltaTime;
 				m_Velocity = new Vector3(Mathf.Max(m_Velocity.x, 0.0f), 0.0f, 0.0f);
 			}
 			if (m_Velocity.x < 0.0f)
 			{
-				m_Velocity += Vector3.right * m_DeccelerationRate * Time.deltaTime;
+				m_Velocity += Vector3.right * m_DecelerationRate * Time.deltaTime;
 				m_Velocity = new Vector3(Mathf.Min(m_Velocity.x, 0.0f), 0.0f, 0.0f);
 			}
 		}
