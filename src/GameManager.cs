@@ -35,7 +35,7 @@ public class GameManager : MonoBehaviour {
         allWordTargets = FindObjectsOfType<WordTarget>();
         // Play runs only when both tagged players exist; otherwise the timer never counts down and
         // score changes are ignored.
-        inPlay = (player1 && player2) ? true : false;
+        inPlay = player1 && player2;
         if (allWordTargets.Length == 0) {
             Debug.LogError("Error in GameManager.Start() of scene " + SceneManager.GetActiveScene().name + ": Word target objects are missing");
         }
@@ -121,7 +121,7 @@ public class GameManager : MonoBehaviour {
         if (inPlay) {
             currentScore += score;
         }
-        scoreText.text = "Score: " + currentScore.ToString();
+        scoreText.text = "Score: " + currentScore;
     }
 
     private IEnumerator FadeIn(AudioSource audSrc, float _fadeTime) {

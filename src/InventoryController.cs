@@ -83,11 +83,11 @@ public class InventoryController : MonoBehaviour
             {
                 // 60° above +X when facing right, mirrored to 120° when facing left. Example:
                 // force 500 gives (250, 433, 0) or (-250, 433, 0).
-                m_ThrowVelocity = UnityEngine.Quaternion.Euler(0f, 0f, 60f) * (Vector3.right * m_ThrowForce);
+                m_ThrowVelocity = Quaternion.Euler(0f, 0f, 60f) * (Vector3.right * m_ThrowForce);
             }
             else
             {
-                m_ThrowVelocity = UnityEngine.Quaternion.Euler(0f, 0f, 120f) * (Vector3.right * m_ThrowForce);
+                m_ThrowVelocity = Quaternion.Euler(0f, 0f, 120f) * (Vector3.right * m_ThrowForce);
             }
             m_CurrentWord.GetComponent<Rigidbody>().AddForce(m_ThrowVelocity);
             m_CurrentWord.GetComponent<Word>().SetPlayerHolder(null);
@@ -103,6 +103,6 @@ public class InventoryController : MonoBehaviour
     public bool HasCurrentWord()
     {
         // Unity's object bool test also treats a destroyed word as no word.
-        return m_CurrentWord ? true : false;
+        return m_CurrentWord;
     }
 }

@@ -108,7 +108,7 @@ public class Movementv2 : MonoBehaviour
 			gameObject.transform.position = respawnPoint.transform.position;
 			gameObject.transform.rotation = respawnPoint.transform.rotation;
 			// Euler(-90, 0, 0) turns the effect's local +Z to point world up.
-			Instantiate(respawnParticles, gameObject.transform.position, Quaternion.Euler(-90f, 0, 0) * Quaternion.identity);
+			Instantiate(respawnParticles, gameObject.transform.position, Quaternion.Euler(-90f, 0, 0));
 			respawnSound.Play();
 		}
 			
@@ -144,7 +144,7 @@ public class Movementv2 : MonoBehaviour
 			if(jumpSound) 
 				jumpSound.Play();
 			if(jumpParticles)
-				Instantiate(jumpParticles, gameObject.transform.position, Quaternion.Euler(-90f, 0f, 0) * Quaternion.identity);
+				Instantiate(jumpParticles, gameObject.transform.position, Quaternion.Euler(-90f, 0f, 0));
 		}
 
 		// Left input
@@ -228,7 +228,7 @@ public class Movementv2 : MonoBehaviour
 			m_MoveState = MoveState.OnGround;
 
 			if(landParticles)
-				Instantiate(landParticles, gameObject.transform.position, Quaternion.Euler(-90f, 0f, 0) * Quaternion.identity);
+				Instantiate(landParticles, gameObject.transform.position, Quaternion.Euler(-90f, 0f, 0));
 		}
 	}
 

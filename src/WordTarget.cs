@@ -73,7 +73,7 @@ public class WordTarget : MonoBehaviour
                 UpdateScore(currentWord.GetComponent<Word>().GetValue());
             if (lockParticle) {
 
-                Instantiate(lockParticle, transform.position, Quaternion.Euler(-90f, 0, 0) * Quaternion.identity);
+                Instantiate(lockParticle, transform.position, Quaternion.Euler(-90f, 0, 0));
             }
             // If we collide with another new word
             }
@@ -115,7 +115,7 @@ public class WordTarget : MonoBehaviour
             if (lockParticle)
             {
 
-                Instantiate(lockParticle, transform.position, Quaternion.Euler(-90f, 0, 0) * Quaternion.identity);
+                Instantiate(lockParticle, transform.position, Quaternion.Euler(-90f, 0, 0));
             }
 
             // If the replaced word leaves, reset for the next replacement
